@@ -3,6 +3,11 @@ using System;
 namespace NapsterScrobbler
 {
     /// <summary>
+    /// Raised when a login attempt ends, with or without success.
+    /// </summary>
+    public delegate void LastFMStatusChangedEvent(object sender, LastFMStatusChangedEventArgs args);
+
+    /// <summary>
     /// Carries the connection state together with the server's response text to status listeners.
     /// </summary>
     public class LastFMStatusChangedEventArgs : EventArgs
