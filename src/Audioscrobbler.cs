@@ -526,7 +526,7 @@ namespace NapsterScrobbler {
 
         /// <summary>
         /// Sends seven requests at once, all filling the same Tags object; results arrive in any
-        /// order, and tagsLoadedEvent fires from the callback once the six checked lists are set.
+        /// order, and tagsLoadedEvent fires from the callback once all seven lists are set.
         /// </summary>
         public void BeginGetTags(Song s, ref Tags tags) {
             string xmlUrl = topTagsTracksRequestBaseURL + HttpUtility.UrlPathEncode(s.Artist) + "/" + HttpUtility.UrlPathEncode(s.Title) + "/toptags.xml";
@@ -690,7 +690,7 @@ namespace NapsterScrobbler {
             List<Tag> tagList = new List<Tag>();
 
             try {
-                WebResponse response = request.GetResponse();
+                WebResponse response = request.EndGetResponse(result);
                 StreamReader readStream = new StreamReader(response.GetResponseStream());
                 string serverResponse = readStream.ReadToEnd();
 
@@ -710,9 +710,10 @@ namespace NapsterScrobbler {
         }
 
         private void checkAndFireTags(Tags tags) {
-            // UserTagsAll is not part of this check, so the event can fire before it is set.
+            // All seven lists must be set, as the tags page hands each of them to the editors.
             if (tags.TopTagsAlbum != null && tags.TopTagsArtist != null && tags.TopTagsTrack != null &&
-                tags.UserTagsArtist != null && tags.UserTagsAlbum != null && tags.UserTagsTrack != null) {
+                tags.UserTagsArtist != null && tags.UserTagsAlbum != null && tags.UserTagsTrack != null &&
+                tags.UserTagsAll != null) {
                 this.tagsLoadedEvent(this, new TagsLoadedEventArgs(tags));
             }
         }

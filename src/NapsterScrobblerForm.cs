@@ -467,7 +467,7 @@ namespace NapsterScrobbler
                     // TimeSpan(0,0,s) normalises seconds, so 225 shows as 3:45.
                     TimeSpan elapsed = new TimeSpan(0, 0, currSong.Time);
                     TimeSpan total = new TimeSpan(0, 0, currSong.PlayTime);
-                    String time = String.Format("{0:m:ss}/{1:m:ss}", elapsed, total);
+                    String time = String.Format("{0:m\\:ss}/{1:m\\:ss}", elapsed, total);
                     lbl_time.Text = time;
 
                     lbl_Artist.Text = currSong.Artist;

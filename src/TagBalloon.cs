@@ -87,6 +87,8 @@ namespace NapsterScrobbler
 			this.Deactivate += new System.EventHandler(this.TooltopBallon_Deactivate);
             this.FormBorderStyle = FormBorderStyle.None;
 			this.Leave += new System.EventHandler(this.TooltopBallon_Leave);
+			// The list has the focus, so the form previews its keys for the type-ahead and Enter.
+			this.KeyPreview = true;
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TagBallon_KeyDown);
 			this.ResumeLayout(false);
 

@@ -13,7 +13,7 @@ namespace NapsterScrobbler
 	{
 		private System.Windows.Forms.RichTextBox richEdt_Tags;
        
-        private List<Tag> tagList_All;
+        private List<Tag> tagList_All = new List<Tag>();
 		private List<Tag> tags_Autocomplete_lastFm = new List<Tag>();
         private List<Tag> tags_Autocomplete_user = new List<Tag>();
 
