@@ -171,6 +171,7 @@ def main():
     parser.add_argument("--account", action="append", default=[])
     args = parser.parse_args()
     server = http.server.ThreadingHTTPServer(("127.0.0.1", args.port), Handler)
+    open(args.log, "a").close()
     server.lastfm = LastFM([a.split(":", 1) for a in args.account], args.log)
     server.serve_forever()
 

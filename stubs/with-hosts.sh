@@ -2,7 +2,8 @@
 # Runs a command with the stand-ins for the hosts that NapsterScrobbler needs and this machine
 # lacks: libUser32.so (User32.dll, the Napster player and MSN Messenger, from user32.c), the
 # Last.fm stand-in (lastfm.py, reached as http_proxy) and the per-user Run key of Mono's registry.
-# Without a DISPLAY the command runs under xvfb-run. The Last.fm stand-in stops when it ends.
+# Without a DISPLAY the command runs under xvfb-run, with openbox as the window manager that
+# minimizes windows. The Last.fm stand-in stops when the command ends.
 #
 #   NAPSTER_PLAYER_FILE  the player's Static texts, one a line (default stubs/bin/player.txt;
 #                        while it is missing Napster is not running)
@@ -32,7 +33,7 @@ for i in $(seq 50); do
 done
 
 if [ -z "$DISPLAY" ]; then
-    xvfb-run -a "$@"
+    xvfb-run -a bash -c 'openbox >/dev/null 2>&1 & sleep 1; "$@"' with-hosts "$@"
 else
     "$@"
 fi
