@@ -74,20 +74,28 @@ namespace NapsterScrobbler.Tests
         /// <summary>Starts the program and logs in on the Options page, as on a first start.</summary>
         public NapsterScrobblerForm StartLoggedIn()
         {
-            NapsterScrobblerForm form = Start();
+            return Login(Start());
+        }
+
+        public static NapsterScrobblerForm Login(NapsterScrobblerForm form)
+        {
+            Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
             Get<TextBox>(form, "txt_user").Text = User;
             Get<TextBox>(form, "txt_pass").Text = Password;
             Get<Button>(form, "btn_save").PerformClick();
-            Assert(WaitFor(() => form.Text.Contains(User)), "no login");
+            Xunit.Assert.True(WaitFor(() => form.Text.Contains(User)), "no login");
             // The test moves the player's seconds itself.
             Get<System.Windows.Forms.Timer>(form, "timer_Scrobble").Enabled = false;
             return form;
         }
 
-        /// <summary>Plays a track for the given seconds, one timer tick a second.</summary>
-        public void PlayFor(NapsterScrobblerForm form, int seconds, int length, string artist, string album, string title)
+        /// <summary>
+        /// Plays a track from its first second on, one timer tick a second; the first tick finds
+        /// the new track, so the play counter ends at seconds - 1.
+        /// </summary>
+        public void PlayFor(NapsterScrobblerForm form, int seconds, int length, string artist, string album = "Album", string title = "Title")
         {
-            for (int s = 0; s <= seconds; s++)
+            for (int s = 1; s <= seconds; s++)
             {
                 Player(string.Format("{0}:{1:00}", s / 60, s % 60), string.Format("{0}:{1:00}", length / 60, length % 60), artist, album, title);
                 Tick(form);
@@ -134,10 +142,10 @@ namespace NapsterScrobbler.Tests
         }
 
         /// <summary>
-        /// Answers the next message box with this caption as a user would, with its first button;
-        /// the result tells whether one was shown.
+        /// Answers the next dialog with this caption as a user would, with its OK button; the
+        /// result tells whether one was shown.
         /// </summary>
-        public Func<bool> AnswerMessageBox(string caption)
+        public Func<bool> AnswerDialog(string caption)
         {
             bool seen = false;
             System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer();
@@ -148,17 +156,12 @@ namespace NapsterScrobbler.Tests
                 {
                     seen = true;
                     answerer.Stop();
-                    box.Controls.OfType<Button>().First().PerformClick();
+                    box.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }
             };
             answerers.Add(answerer);
             answerer.Start();
             return () => seen;
-        }
-
-        private static void Assert(bool condition, string message)
-        {
-            Xunit.Assert.True(condition, message);
         }
 
         public void Dispose()

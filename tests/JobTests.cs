@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -94,20 +95,20 @@ namespace NapsterScrobbler.Tests
                 Assert.Equal(2, tabs.SelectedIndex);
                 Assert.True(Get<CheckBox>(form, "chk_changelogin").Checked);
 
-                Func<bool> refused = h.AnswerMessageBox("Invalid Last.fm Login");
+                Func<bool> refused = h.AnswerDialog("Invalid Last.fm Login");
                 tabs.SelectedIndex = 0;
                 Assert.True(WaitFor(refused));
                 Assert.Equal(2, tabs.SelectedIndex);
 
                 user.Text = User;
-                Func<bool> warned = h.AnswerMessageBox("Invalid last.fm-Login");
+                Func<bool> warned = h.AnswerDialog("Invalid last.fm-Login");
                 save.PerformClick();
                 Assert.True(WaitFor(warned));
                 Assert.Equal(2, tabs.SelectedIndex);
 
                 user.Text = User;
                 pass.Text = "wrong";
-                Func<bool> badLogin = h.AnswerMessageBox("Bad login data");
+                Func<bool> badLogin = h.AnswerDialog("Bad login data");
                 save.PerformClick();
                 Assert.True(WaitFor(badLogin));
                 Assert.Equal("", user.Text);
@@ -121,6 +122,278 @@ namespace NapsterScrobbler.Tests
                 string conf = File.ReadAllText(Path.Combine(h.ConfigDir, "scrobbler.conf"));
                 Assert.Contains("<PassMD5>" + Audioscrobbler.md5(Password) + "</PassMD5>", conf);
                 Assert.DoesNotContain(">" + Password + "<", conf);
+            }
+        }
+
+        [Fact]
+        public void Job3_OptionsSaveLogFileAutostartAndSettingsAndResetRestoresThem()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                RegistryKey run = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
+                run.DeleteValue("NapsterScrobbler", false);
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                TextBox logfile = Get<TextBox>(form, "txt_Logfile");
+                CheckBox autostart = Get<CheckBox>(form, "chkBox_Autostart");
+                Get<FolderBrowserDialog>(form, "fldBrw_logfile").SelectedPath = h.Dir;
+                Func<bool> chosen = h.AnswerDialog("Browse For Folder");
+                Get<Button>(form, "btn_OptionLogFileChooser").PerformClick();
+                Assert.True(chosen());
+                Assert.Equal(Path.Combine(h.Dir, "logfile.log"), logfile.Text);
+
+                autostart.Checked = true;
+                Get<CheckBox>(form, "chkbox_StartMinimized").Checked = true;
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                Get<CheckBox>(form, "chkBox_MSNNotification").Checked = true;
+                Get<Button>(form, "btn_save").PerformClick();
+                string conf = File.ReadAllText(Path.Combine(h.ConfigDir, "scrobbler.conf"));
+                Assert.Contains("<Logfile>" + Path.Combine(h.Dir, "logfile.log") + "</Logfile>", conf);
+                Assert.Contains("<Autostart>true</Autostart>", conf);
+                Assert.Contains("<StartMinimized>true</StartMinimized>", conf);
+                Assert.Contains("<MSNNowPlaying>true</MSNNowPlaying>", conf);
+                Assert.Equal(Application.ExecutablePath, run.GetValue("NapsterScrobbler"));
+
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                autostart.Checked = false;
+                logfile.Text = "elsewhere.log";
+                Get<Button>(form, "btn_Reset").PerformClick();
+                Assert.True(autostart.Checked);
+                Assert.Equal(Path.Combine(h.Dir, "logfile.log"), logfile.Text);
+
+                autostart.Checked = false;
+                Get<Button>(form, "btn_save").PerformClick();
+                Assert.Null(run.GetValue("NapsterScrobbler"));
+            }
+        }
+
+        [Fact]
+        public void Job4_WatchingThePlayerShowsTrackTimeStatusProgressAndTrayText()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                ToolStripStatusLabel status = Get<ToolStripStatusLabel>(form, "toolLbl_Status");
+                Tick(form);
+                Assert.Equal("error", status.Image.Tag);
+                Func<bool> explained = h.AnswerDialog("Start Napster");
+                status.PerformClick();
+                Assert.True(explained());
+                File.WriteAllLines(h.PlayerFile, new[] { "0:01", "3:45", "", "Artist" });
+                Tick(form);
+                explained = h.AnswerDialog("Not all components found");
+                status.PerformClick();
+                Assert.True(explained());
+
+                h.PlayFor(form, 3, 225, "Artist", "Album", "Title");
+                Assert.Equal("play", status.Image.Tag);
+                Assert.Equal("Artist", Get<Label>(form, "lbl_Artist").Text);
+                Assert.Equal("Title", Get<Label>(form, "lbl_title").Text);
+                Assert.Equal("Album", Get<Label>(form, "lbl_Album").Text);
+                Assert.Equal("0:03/3:45", Get<Label>(form, "lbl_time").Text);
+                ToolStripProgressBar progress = Get<ToolStripProgressBar>(form, "toolStrip_ProgressBarScrobbling");
+                Assert.Equal(112, progress.Maximum);
+                Assert.Equal(2, progress.Value);
+                Assert.Equal("Artist-Title", Get<NotifyIcon>(form, "tray_scrobbler").Text);
+                Tick(form);
+                Assert.Equal("pause", status.Image.Tag);
+                h.Player("", "");
+                Tick(form);
+                Tick(form);
+                Assert.Equal("stop", status.Image.Tag);
+            }
+        }
+
+        [Fact]
+        public void Job5_EachNewTrackIsAnnouncedAsNowPlaying()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                h.PlayFor(form, 2, 200, "Announced");
+                Assert.True(WaitFor(() => h.LastfmLog.Contains("nowplaying " + User + ": Announced - Title -> OK")));
+            }
+        }
+
+        [Fact]
+        public void Job6_APlayHeardLongEnoughIsScrobbledAndOfferedForTagging()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                ToolStripStatusLabel text = Get<ToolStripStatusLabel>(form, "toolLbl_Scrobbler");
+                h.PlayFor(form, 21, 40, "Scrobbled");
+                h.PlayFor(form, 2, 200, "Short");
+                Assert.Equal("previous song scrobbled", text.Text);
+                Assert.True(WaitFor(() => h.LastfmLog.Contains("scrobble " + User + ": Scrobbled - Title (40 s) -> OK")));
+                h.Player("", "");
+                Tick(form);
+                Assert.Equal("previous song has not been sent", text.Text);
+                Assert.Equal("not enough hearing time", text.ToolTipText);
+
+                ComboBox songs = Get<ComboBox>(form, "cmbBox_SongToTag");
+                Call(songs, "OnEnter", EventArgs.Empty);
+                Assert.Equal(new[] { "----- Previously submitted -----", "Scrobbled - Title( Album )" },
+                             songs.Items.Cast<object>().Select(i => i.ToString()));
+            }
+        }
+
+        [Fact]
+        public void Job7_PlaysThatCannotBeSentAreCachedOverARestartAndSentAfterLogin()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                IWebProxy proxy = WebRequest.DefaultWebProxy;
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+                try
+                {
+                    h.PlayFor(form, 21, 40, "Cached");
+                    h.Player("", "");
+                    Tick(form);
+                    string cache = Path.Combine(h.ConfigDir, "cachedSongs.xml");
+                    Assert.True(WaitFor(() => h.Read(cache).Contains("<Artist>Cached</Artist>")));
+                }
+                finally
+                {
+                    WebRequest.DefaultWebProxy = proxy;
+                }
+                form.Close();
+
+                form = h.Start();
+                Get<System.Timers.Timer>(Get<Audioscrobbler>(form, "scrobbler"), "timer_submit").Interval = 100;
+                Assert.True(WaitFor(() => h.LastfmLog.Contains("scrobble " + User + ": Cached - Title (40 s) -> OK")));
+                Assert.True(WaitFor(() => !h.Read(Path.Combine(h.ConfigDir, "cachedSongs.xml")).Contains("Cached")));
+            }
+        }
+
+        [Fact]
+        public void Job8_TagsAreLoadedSentAndReloadedForTheCurrentOrAPickedTrack()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.Start();
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 1;
+                Button send = Get<Button>(form, "btn_SendTags");
+                Assert.True(WaitFor(() => send.Enabled));
+                send.PerformClick();
+                Assert.Equal("Some tags were not send", Get<ToolStripStatusLabel>(form, "toolLbl_Scrobbler").Text);
+
+                Login(form);
+                string artist = "Tagged " + Guid.NewGuid().ToString("N");
+                h.PlayFor(form, 21, 40, "Picked " + artist);
+                h.PlayFor(form, 2, 200, artist);
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 1;
+                Assert.True(WaitFor(() => Get<Label>(form, "lbl_ArtistTag").Text == artist));
+                RichTextBox artistTags = Get<RichTextBox>(Get<TagEditor>(form, "tagEditor_Artist"), "richEdt_Tags");
+                RichTextBox albumTags = Get<RichTextBox>(Get<TagEditor>(form, "tagEditor_Album"), "richEdt_Tags");
+                RichTextBox trackTags = Get<RichTextBox>(Get<TagEditor>(form, "tagEditor_Track"), "richEdt_Tags");
+                artistTags.Text = "electro; live";
+                albumTags.Text = "debut";
+                trackTags.Text = "favourite";
+                send.PerformClick();
+                Assert.Equal("Tags send", Get<ToolStripStatusLabel>(form, "toolLbl_Scrobbler").Text);
+                Assert.Contains("tagArtist " + User + ": " + artist + " ['electro', 'live'] -> OK", h.LastfmLog);
+
+                artistTags.Text = albumTags.Text = trackTags.Text = "";
+                Get<Button>(form, "btn_ReloadTags").PerformClick();
+                Assert.True(WaitFor(() => send.Enabled));
+                Assert.Equal("electro; live; ", artistTags.Text);
+                Assert.Equal("debut; ", albumTags.Text);
+                Assert.Equal("favourite; ", trackTags.Text);
+
+                ComboBox songs = Get<ComboBox>(form, "cmbBox_SongToTag");
+                Call(songs, "OnEnter", EventArgs.Empty);
+                songs.SelectedIndex = songs.Items.Count - 1;
+                Assert.True(WaitFor(() => send.Enabled && Get<Label>(form, "lbl_ArtistTag").Text == "Picked " + artist));
+                Assert.Equal("", artistTags.Text);
+            }
+        }
+
+        [Fact]
+        public void Job9_TheTagEditorCompletesAndCtrlTPicksFromTheList()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                h.PlayFor(form, 2, 200, "Completed");
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 1;
+                Button send = Get<Button>(form, "btn_SendTags");
+                Assert.True(WaitFor(() => Get<Label>(form, "lbl_ArtistTag").Text == "Completed"));
+                TagEditor editor = Get<TagEditor>(form, "tagEditor_Artist");
+                RichTextBox box = Get<RichTextBox>(editor, "richEdt_Tags");
+                box.Text = "progressive; pop";
+                send.PerformClick();
+                Get<Button>(form, "btn_ReloadTags").PerformClick();
+                Assert.True(WaitFor(() => send.Enabled));
+
+                box.Text = "pr";
+                box.SelectionStart = 2;
+                Call(box, "OnKeyUp", new KeyEventArgs(Keys.R));
+                Assert.Equal("progressive", box.Text);
+                Assert.Equal("ogressive", box.SelectedText);
+
+                box.Text = "";
+                Call(box, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.T));
+                TagBalloon balloon = Get<TagBalloon>(editor, "balloon");
+                Assert.True(balloon.Visible);
+                ListBox list = Get<ListBox>(balloon, "lstBox");
+                foreach (Keys key in new[] { Keys.P, Keys.O, Keys.P, Keys.Enter })
+                {
+                    Message m = Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+                    Call(list, "ProcessKeyMessage", m);
+                }
+                Assert.Equal("pop; ", box.Text);
+            }
+        }
+
+        [Fact]
+        public void Job10_MessengerIsToldOfEachNewTrackAndClearedOnStopOrWhenTurnedOff()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                Func<int> notices = () => h.Read(h.MsnFile).Split('\n').Length - 1;
+                h.PlayFor(form, 2, 200, "Unannounced");
+                Assert.Equal(0, notices());
+
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                Get<CheckBox>(form, "chkBox_MSNNotification").Checked = true;
+                Get<Button>(form, "btn_save").PerformClick();
+                h.PlayFor(form, 2, 200, "Messenger");
+                Assert.Equal(1, notices());
+                h.Player("", "");
+                Tick(form);
+                Assert.Equal(2, notices());
+
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                Get<CheckBox>(form, "chkBox_MSNNotification").Checked = false;
+                Get<Button>(form, "btn_save").PerformClick();
+                Assert.Equal(3, notices());
+                Tick(form);
+                Assert.Equal(3, notices());
+            }
+        }
+
+        [Fact]
+        public void Job11_LoginNowPlayingAndSubmitAreLoggedToTheChosenFile()
+        {
+            using (Harness h = new Harness())
+            {
+                NapsterScrobblerForm form = h.StartLoggedIn();
+                string first = Path.Combine(h.ConfigDir, "logfile.log");
+                string second = Path.Combine(h.Dir, "second.log");
+                Assert.Contains("log in as " + User, h.Read(first));
+
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                Get<TextBox>(form, "txt_Logfile").Text = second;
+                Get<Button>(form, "btn_save").PerformClick();
+                Assert.Contains("Logfile changed", h.Read(first));
+                h.PlayFor(form, 21, 40, "Logged");
+                h.Player("", "");
+                Tick(form);
+                Assert.True(WaitFor(() => h.Read(second).Contains(" - Submit Logged - Title/")));
+                Assert.Contains(" - Now Playing Logged - Title/", h.Read(second));
             }
         }
     }
