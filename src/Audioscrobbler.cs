@@ -690,7 +690,7 @@ namespace NapsterScrobbler {
             List<Tag> tagList = new List<Tag>();
 
             try {
-                WebResponse response = request.EndGetResponse(result);
+                WebResponse response = request.GetResponse();
                 StreamReader readStream = new StreamReader(response.GetResponseStream());
                 string serverResponse = readStream.ReadToEnd();
 
