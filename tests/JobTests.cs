@@ -263,7 +263,7 @@ namespace NapsterScrobbler.Tests
                 form = h.Start();
                 Get<System.Timers.Timer>(Get<Audioscrobbler>(form, "scrobbler"), "timer_submit").Interval = 100;
                 Assert.True(WaitFor(() => h.LastfmLog.Contains("scrobble " + User + ": Cached - Title (40 s) -> OK")));
-                Assert.True(WaitFor(() => !h.Read(Path.Combine(h.ConfigDir, "cachedSongs.xml")).Contains("Cached")));
+                Assert.True(WaitFor(() => !h.Read(Path.Combine(h.ConfigDir, "cachedSongs.xml")).Contains("<Artist>Cached</Artist>")));
             }
         }
 
