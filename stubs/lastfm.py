@@ -68,15 +68,12 @@ class LastFM:
     def tag(self, method, params):
         user, timestamp, token = params[:3]
         item = tuple(params[3:-2])
-        tags, mode = params[-2], params[-1]
+        tags = params[-2]
         what = "%s %s: %s %s" % (method, user, " - ".join(item), tags)
         if not self.authorised(user, timestamp, token):
             raise xmlrpc.client.Fault(1, "BADAUTH")
-        key = (user, method[3:].lower(), item)
-        if mode == "set":
-            self.tags[key] = list(tags)
-        else:
-            self.tags[key] = self.tags.get(key, []) + [t for t in tags if t not in self.tags.get(key, [])]
+        # The program always sends mode "set", which replaces the user's tags on the item.
+        self.tags[(user, method[3:].lower(), item)] = list(tags)
         return what, "OK"
 
     def tag_feed(self, parts, q):
