@@ -107,6 +107,15 @@ namespace NapsterScrobbler.Tests
             Call(Get<System.Windows.Forms.Timer>(form, "timer_Scrobble"), "OnTick", EventArgs.Empty);
         }
 
+        /// <summary>Sends WM_KEYDOWN for each key to the list, as the keyboard does.</summary>
+        public static void Press(ListBox list, params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Call(list, "ProcessKeyMessage", Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero));
+            }
+        }
+
         public static T Get<T>(object o, string field)
         {
             return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

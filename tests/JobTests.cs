@@ -338,11 +338,7 @@ namespace NapsterScrobbler.Tests
                 TagBalloon balloon = Get<TagBalloon>(editor, "balloon");
                 Assert.True(balloon.Visible);
                 ListBox list = Get<ListBox>(balloon, "lstBox");
-                foreach (Keys key in new[] { Keys.P, Keys.O, Keys.P, Keys.Enter })
-                {
-                    Message m = Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
-                    Call(list, "ProcessKeyMessage", m);
-                }
+                Press(list, Keys.P, Keys.O, Keys.P, Keys.Enter);
                 Assert.Equal("pop; ", box.Text);
             }
         }

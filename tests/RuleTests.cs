@@ -13,14 +13,6 @@ namespace NapsterScrobbler.Tests
     /// <summary>The rules, branches and error paths that the jobs rest on.</summary>
     public class RuleTests
     {
-        private static void Press(ListBox list, params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-            {
-                Call(list, "ProcessKeyMessage", Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero));
-            }
-        }
-
         [Theory]
         [InlineData(30, 31, "not enough hearing time")]
         [InlineData(32, 17, "")]

@@ -98,9 +98,10 @@ namespace CookComputing.XmlRpc
                 {
                     response.Load(r.GetResponseStream());
                 }
-                if (response.SelectSingleNode("/methodResponse/fault") != null)
+                XmlNode fault = response.SelectSingleNode("/methodResponse/fault");
+                if (fault != null)
                 {
-                    throw new Exception(response.SelectSingleNode("/methodResponse/fault").InnerText);
+                    throw new Exception(fault.InnerText);
                 }
                 return response.SelectSingleNode("/methodResponse/params/param/value").InnerText;
             }
