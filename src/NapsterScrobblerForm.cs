@@ -809,13 +809,10 @@ namespace NapsterScrobbler
 
         private void Form1_Resize(object sender, EventArgs e)
         {
-            // Minimizing hides the window, so the tray icon is the only way back. The hidden window
-            // is restored at once: under Mono, showing a form that is still minimized raises
-            // Resize again, and it would be hidden once more.
+            // Minimizing hides the window, so the tray icon is the only way back.
             if (this.WindowState == FormWindowState.Minimized)
             {
                 this.Hide();
-                this.WindowState = FormWindowState.Normal;
             }
         }
 
@@ -862,6 +859,7 @@ namespace NapsterScrobbler
             {
                 scrobbler.Dispose();
             }
+            tray_scrobbler.Dispose();
         }
         #endregion
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -35,6 +36,57 @@ namespace NapsterScrobbler.Tests
             return seen;
         }
 
+        [StructLayout(LayoutKind.Sequential)]
+        private struct XWindowAttributes
+        {
+            public int x, y, width, height, border_width, depth;
+            public IntPtr visual, root;
+            public int c_class, bit_gravity, win_gravity, backing_store;
+            public IntPtr backing_planes, backing_pixel;
+            public int save_under;
+            public IntPtr colormap;
+            public int map_installed, map_state;
+            public IntPtr all_event_masks, your_event_mask, do_not_propagate_mask;
+            public int override_redirect;
+            public IntPtr screen;
+        }
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(string name);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XIconifyWindow(IntPtr display, IntPtr window, int screen);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XGetWindowAttributes(IntPtr display, IntPtr window, out XWindowAttributes attributes);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XFlush(IntPtr display);
+
+        private static readonly IntPtr display = XOpenDisplay(null);
+
+        /// <summary>The form's top-level X window, the one that the window manager handles.</summary>
+        private static IntPtr XWindow(Form form)
+        {
+            Type hwnd = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd");
+            return (IntPtr)hwnd.GetProperty("WholeWindow").GetValue(hwnd.GetMethod("ObjectFromHandle").Invoke(null, new object[] { form.Handle }));
+        }
+
+        /// <summary>Asks the window manager to minimize the form, as its title bar's button does.</summary>
+        private static void Minimize(Form form)
+        {
+            XIconifyWindow(display, XWindow(form), 0);
+            XFlush(display);
+        }
+
+        /// <summary>Whether the form's X window is on screen: mapped, and IsViewable.</summary>
+        private static bool Mapped(Form form)
+        {
+            XWindowAttributes attributes;
+            XGetWindowAttributes(display, XWindow(form), out attributes);
+            return attributes.map_state == 2;
+        }
+
         private static ToolStripItem TrayItem(NapsterScrobblerForm form, string text)
         {
             return Get<NotifyIcon>(form, "tray_scrobbler").ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
@@ -48,26 +100,30 @@ namespace NapsterScrobbler.Tests
                 List<string> seen = RunProgram(
                     (form, s) =>
                     {
-                        s.Add(form.Visible + " " + Get<TabControl>(form, "tbctl_main").SelectedTab.Text);
-                        form.WindowState = FormWindowState.Minimized;
+                        s.Add(Mapped(form) + " " + Get<TabControl>(form, "tbctl_main").SelectedTab.Text);
+                        Minimize(form);
                     },
                     (form, s) =>
                     {
-                        s.Add("minimized " + form.Visible);
+                        s.Add("minimized " + Mapped(form));
                         Call(Get<NotifyIcon>(form, "tray_scrobbler"), "OnDoubleClick", EventArgs.Empty);
                     },
                     (form, s) =>
                     {
-                        s.Add("double click " + form.Visible);
-                        form.WindowState = FormWindowState.Minimized;
+                        s.Add("double click " + Mapped(form));
+                        Minimize(form);
                     },
-                    (form, s) => TrayItem(form, "Show").PerformClick(),
                     (form, s) =>
                     {
-                        s.Add("show " + form.Visible);
+                        s.Add("minimized " + Mapped(form));
+                        TrayItem(form, "Show").PerformClick();
+                    },
+                    (form, s) =>
+                    {
+                        s.Add("show " + Mapped(form));
                         TrayItem(form, "Exit").PerformClick();
                     });
-                Assert.Equal(new[] { "True Options", "minimized False", "double click True", "show True" }, seen);
+                Assert.Equal(new[] { "True Options", "minimized False", "double click True", "minimized False", "show True" }, seen);
                 Assert.True(File.Exists(Path.Combine(h.ConfigDir, "cachedSongs.xml")));
 
                 Configuration config = Configuration.Load(Path.Combine(h.ConfigDir, "scrobbler.conf"));
