@@ -31,7 +31,6 @@ class LastFM:
         self.passwords = dict(accounts)
         self.sessions = {}          # session id -> user
         self.tags = {}              # (user, kind, item) -> [tag, ...]
-        self.scrobbles = []
         self.log_file = log
         self.lock = threading.RLock()
 
@@ -60,10 +59,7 @@ class LastFM:
     def submission(self, form):
         user = self.sessions.get(form.get("s"))
         what = "scrobble %s: %s - %s (%s s)" % (user, form.get("a[0]"), form.get("t[0]"), form.get("l[0]"))
-        if not user:
-            return what, "BADSESSION\n"
-        self.scrobbles.append((user, form.get("a[0]"), form.get("t[0]"), form.get("i[0]")))
-        return what, "OK\n"
+        return what, "OK\n" if user else "BADSESSION\n"
 
     def tag(self, method, params):
         user, timestamp, token = params[:3]
