@@ -76,9 +76,13 @@ namespace NapsterScrobbler
             }
             catch
             {
-                // On failure, creates the missing folder and tries again.
-                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
-                this.Save(fileName);
+                // If the folder is missing, creates it and tries once more; any other failure
+                // leaves the file as it was.
+                if (!Directory.Exists(Path.GetDirectoryName(fileName)))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                    this.Save(fileName);
+                }
             }
         }
 

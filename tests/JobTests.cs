@@ -220,6 +220,13 @@ namespace NapsterScrobbler.Tests
                 autostart.Checked = false;
                 Get<Button>(form, "btn_save").PerformClick();
                 Assert.Null(run.GetValue("NapsterScrobbler"));
+
+                // A conf that can't be written leaves Save to finish without it.
+                File.Delete(Path.Combine(h.ConfigDir, "scrobbler.conf"));
+                Directory.CreateDirectory(Path.Combine(h.ConfigDir, "scrobbler.conf"));
+                Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
+                Get<Button>(form, "btn_save").PerformClick();
+                Assert.Equal(0, Get<TabControl>(form, "tbctl_main").SelectedIndex);
             }
         }
 
