@@ -872,16 +872,18 @@ namespace NapsterScrobbler
             public int cbData;
             public int lpData;
         }
+        // Handles that VarPtr pinned for the messages being sent; freed once they are sent.
+        private List<GCHandle> pinned = new List<GCHandle>();
         /*
          * Hilfsmethode für MSN-Pointer 
          */
         public int VarPtr(object e)
         {
             // Returns a 32-bit address. The pointer fields of the struct are int, so this assumes
-            // a 32-bit process.
+            // a 32-bit process. The object stays pinned until the messages are sent.
             GCHandle GC = GCHandle.Alloc(e, GCHandleType.Pinned);
             int Ptr = GC.AddrOfPinnedObject().ToInt32();
-            GC.Free();
+            pinned.Add(GC);
             return Ptr;
         }
         /*
@@ -922,6 +924,8 @@ namespace NapsterScrobbler
                 HWND = Win32.FindWindowEx(0, HWND, "MsnMsgrUIManager", null);
                 Win32.SendMessage(HWND, 74, 0, VarPtr(CDS));
             } while (HWND != 0);
+            pinned.ForEach(p => p.Free());
+            pinned.Clear();
             
         }
 
@@ -944,6 +948,8 @@ namespace NapsterScrobbler
                 HWND = Win32.FindWindowEx(0, HWND, "MsnMsgrUIManager", null);
                 Win32.SendMessage(HWND, 74, 0, VarPtr(CDS));
             } while (HWND != 0);
+            pinned.ForEach(p => p.Free());
+            pinned.Clear();
         }
         #endregion;
 
