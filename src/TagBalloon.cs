@@ -102,8 +102,8 @@ namespace NapsterScrobbler
             this.Width = 5 + getMaxWidth(this.lstBox);
 
             // ShowBalloon must set parent before Show; Load reads it here.
-            int x = parent.PointToScreen(new Point(parent.Location.X, parent.Location.Y)).X + parent.Width + 10;
-            int y = parent.PointToScreen(new Point(parent.Location.X, parent.Location.Y)).Y;
+            int x = parent.PointToScreen(new Point(0, 0)).X + parent.Width + 10;
+            int y = parent.PointToScreen(new Point(0, 0)).Y;
 
             int x_corr = 0;
             int y_corr = 0;

@@ -172,12 +172,15 @@ namespace NapsterScrobbler.Tests
             using (Form owner = new Form())
             {
                 TextBox anchor = new TextBox();
+                anchor.Location = new System.Drawing.Point(20, 30);
                 owner.Controls.Add(anchor);
                 owner.Show();
                 TagBalloon balloon = new TagBalloon(new[] { "pop", "post-rock", "progressive" });
                 string picked = null;
                 balloon.TagClickedEvent += (sender, e) => picked = e.Tag;
                 balloon.ShowBalloon(anchor);
+                // Beside the anchor, level with its top.
+                Assert.Equal(anchor.PointToScreen(System.Drawing.Point.Empty) + new System.Drawing.Size(anchor.Width + 10, 0), balloon.Location);
                 ListBox list = Get<ListBox>(balloon, "lstBox");
 
                 Press(list, Keys.P, Keys.O, Keys.S);
