@@ -319,6 +319,8 @@ namespace NapsterScrobbler {
         private void SubmitTimeoutCallback(object state, bool timedOut) {
             if (timedOut) {
                 Song song = ((SubmitState)state).song;
+                // Cancelled, so that the cached play can't also land from this request.
+                ((SubmitState)state).Request.Abort();
                 addToCache(song);
             }
         }
@@ -336,25 +338,29 @@ namespace NapsterScrobbler {
                 timer_submit.Enabled = false;
                 return;
             }
-            if (cached_songs.Count > 0) {
-                bool failed = false;
-                foreach (CachedSong song in cached_songs) {
-                    // A song counts as failing after more than 3 attempts, i.e. on its 4th
-                    // failure; one such song is enough to drop the session and log in again.
-                    if (song.Failed_Submits > 3) {
-                        failed = true;
-                    }                   
-                }
-                if (!failed) {
-                    submitCached();
-                }
-                else {
-                    timer_submit.Enabled = false;
-                    //reconnect
+            // The callbacks change the list under the same lock, so these loops and the one in
+            // submitCached never see it change.
+            lock (cachedSongs_lock) {
+                if (cached_songs.Count > 0) {
+                    bool failed = false;
                     foreach (CachedSong song in cached_songs) {
-                        song.Failed_Submits = 0;
+                        // A song counts as failing after more than 3 attempts, i.e. on its 4th
+                        // failure; one such song is enough to drop the session and log in again.
+                        if (song.Failed_Submits > 3) {
+                            failed = true;
+                        }                   
                     }
-                    this.connect();
+                    if (!failed) {
+                        submitCached();
+                    }
+                    else {
+                        timer_submit.Enabled = false;
+                        //reconnect
+                        foreach (CachedSong song in cached_songs) {
+                            song.Failed_Submits = 0;
+                        }
+                        this.connect();
+                    }
                 }
             }
             
@@ -498,9 +504,10 @@ namespace NapsterScrobbler {
         }
 
         private List<CachedSong> loadCachedSongs() {
+            FileStream fs = null;
             try {
                 XmlSerializer serializer = new XmlSerializer(typeof(List<CachedSong>));
-                FileStream fs = new FileStream(filenameCachedSongs, FileMode.Open);
+                fs = new FileStream(filenameCachedSongs, FileMode.Open);
 
                 List<CachedSong> cachedSongs = (List<CachedSong>)serializer.Deserialize(fs);
                 Logger.writeToLog(String.Format("Loaded {0} cached songs", cachedSongs.Count));
@@ -509,7 +516,8 @@ namespace NapsterScrobbler {
             }
             catch {
                 // A missing or unreadable cache file gives an empty list, so startup never fails
-                // on it.
+                // on it; an unreadable one is closed, so that later saves can replace it.
+                if (fs != null) fs.Close();
                 return new List<CachedSong>();
             }
         }
@@ -541,13 +549,13 @@ namespace NapsterScrobbler {
             xmlUrl = userTagsAllRequestBaseURL;
             getTagList(xmlUrl, tags, TagRequestState.TagType.UserTagsAll);
 
-            xmlUrl = userTagsTrackRequestBaseURL + "artist=" + HttpUtility.UrlPathEncode(s.Artist) + "&track=" + HttpUtility.UrlPathEncode(s.Title);            
+            xmlUrl = userTagsTrackRequestBaseURL + "artist=" + HttpUtility.UrlEncode(s.Artist) + "&track=" + HttpUtility.UrlEncode(s.Title);            
             getTagList(xmlUrl, tags, TagRequestState.TagType.UserTagsTrack);
            
-            xmlUrl = userTagsAlbumRequestBaseURL + "artist=" + HttpUtility.UrlPathEncode(s.Artist) + "&album=" + HttpUtility.UrlPathEncode(s.Album);
+            xmlUrl = userTagsAlbumRequestBaseURL + "artist=" + HttpUtility.UrlEncode(s.Artist) + "&album=" + HttpUtility.UrlEncode(s.Album);
             getTagList(xmlUrl, tags, TagRequestState.TagType.UserTagsAlbum);
             
-            xmlUrl = userTagsArtistRequestBaseURL + "artist=" + HttpUtility.UrlPathEncode(s.Artist);
+            xmlUrl = userTagsArtistRequestBaseURL + "artist=" + HttpUtility.UrlEncode(s.Artist);
             getTagList(xmlUrl, tags, TagRequestState.TagType.UserTagsArtist);
         }
 
@@ -703,9 +711,12 @@ namespace NapsterScrobbler {
             }
             finally {
                 // The list is assigned even when the request failed (then empty), so the check
-                // after it can still see every slot filled.
-                addTagList(tags, tagList, tagType);
-                checkAndFireTags(tags);
+                // after it can still see every slot filled. Under the lock only the callback that
+                // fills the last slot sees all seven.
+                lock (tags) {
+                    addTagList(tags, tagList, tagType);
+                    checkAndFireTags(tags);
+                }
             }
         }
 
