@@ -116,7 +116,7 @@ namespace NapsterScrobbler
 		{
             string tagList = richEdt_Tags.Text;
 
-            tagList = tagList.Replace(Environment.NewLine, "");
+            tagList = tagList.Replace("\r", "").Replace("\n", "");
 
             string[] tagArr = tagList.Split(new char[] { ';' });
             return removeDuplicates(tagArr);
@@ -172,7 +172,7 @@ namespace NapsterScrobbler
 				case Keys.Right:
 				case Keys.Down:
 				case Keys.Delete:
-				case Keys.Alt:
+				case Keys.Menu:
 				case Keys.ControlKey:
 					return;
 			}
