@@ -664,7 +664,7 @@ namespace NapsterScrobbler
                         autostart.SetValue(key, val);//setzen falls Programm in Autostart
                     }
                 }
-                       
+                autostart.Close();
                 return true;
             }
             catch
@@ -701,8 +701,8 @@ namespace NapsterScrobbler
         private void btn_OptionLogFileChooser_Click(object sender, EventArgs e)
         {
             // The chosen folder is combined with a fixed file name. If the dialog is cancelled,
-            // SelectedPath keeps its previous value.
-            fldBrw_logfile.ShowDialog();
+            // the text box keeps its value.
+            if (fldBrw_logfile.ShowDialog() != DialogResult.OK) return;
             String selectedfolder = fldBrw_logfile.SelectedPath;
             String logfile = Path.Combine(selectedfolder, "logfile.log");
             txt_Logfile.Text = logfile;

@@ -187,8 +187,10 @@ namespace NapsterScrobbler.Tests
             using (Harness h = new Harness())
             {
                 NapsterScrobblerForm form = h.StartLoggedIn();
-                RegistryKey run = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
-                run.DeleteValue("NapsterScrobbler", false);
+                // Opened anew for each look, as under Mono a key that the program closes leaves
+                // the other open handles of it empty.
+                Func<RegistryKey> run = () => Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
+                run().DeleteValue("NapsterScrobbler", false);
                 Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
                 TextBox logfile = Get<TextBox>(form, "txt_Logfile");
                 CheckBox autostart = Get<CheckBox>(form, "chkBox_Autostart");
@@ -208,7 +210,7 @@ namespace NapsterScrobbler.Tests
                 Assert.Contains("<Autostart>true</Autostart>", conf);
                 Assert.Contains("<StartMinimized>true</StartMinimized>", conf);
                 Assert.Contains("<MSNNowPlaying>true</MSNNowPlaying>", conf);
-                Assert.Equal(Application.ExecutablePath, run.GetValue("NapsterScrobbler"));
+                Assert.Equal(Application.ExecutablePath, run().GetValue("NapsterScrobbler"));
 
                 Get<TabControl>(form, "tbctl_main").SelectedIndex = 2;
                 autostart.Checked = false;
@@ -219,7 +221,7 @@ namespace NapsterScrobbler.Tests
 
                 autostart.Checked = false;
                 Get<Button>(form, "btn_save").PerformClick();
-                Assert.Null(run.GetValue("NapsterScrobbler"));
+                Assert.Null(run().GetValue("NapsterScrobbler"));
 
                 // A conf that can't be written leaves Save to finish without it.
                 File.Delete(Path.Combine(h.ConfigDir, "scrobbler.conf"));
