@@ -92,7 +92,7 @@ namespace NapsterScrobbler
             // 
             // timer_Scrobble
             // 
-            this.timer_Scrobble.Tick += new System.EventHandler(this.timer1_Tick);
+            this.timer_Scrobble.Tick += new System.EventHandler(this.timer_Scrobble_Tick);
             // 
             // tray_scrobbler
             // 
@@ -657,8 +657,8 @@ namespace NapsterScrobbler
             this.MaximizeBox = false;
             this.Name = "NapsterScrobblerForm";
             this.Text = "NapsterScrobbler-Not connected";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form1_FormClosed);
-            this.Resize += new System.EventHandler(this.Form1_Resize);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.NapsterScrobblerForm_FormClosed);
+            this.Resize += new System.EventHandler(this.NapsterScrobblerForm_Resize);
             this.cntxt_tray.ResumeLayout(false);
             this.infoBox_LoginDetails.ResumeLayout(false);
             this.infoBox_LoginDetails.PerformLayout();

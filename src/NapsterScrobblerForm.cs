@@ -25,7 +25,7 @@ namespace NapsterScrobbler
         
         #region Window-Handles of napster:
         private int handle_playingTime;
-        private int handle_Time;
+        private int handle_Length;
         private int handle_Artist;
         private int handle_Song;
         private int handle_Album;
@@ -187,7 +187,7 @@ namespace NapsterScrobbler
 
             }
             handle_playingTime = handles[0];
-            handle_Time = handles[1];
+            handle_Length = handles[1];
            
             handle_Artist = handles[3];
             handle_Album = handles[4];
@@ -208,7 +208,7 @@ namespace NapsterScrobbler
         private Song readPlayingSong()
         {
             string playingTime = Win32.GetText(this.handle_playingTime);
-            string timeElapsed = Win32.GetText(this.handle_Time);
+            string songLength = Win32.GetText(this.handle_Length);
             string artist = Win32.GetText(this.handle_Artist);
             string title = Win32.GetText(this.handle_Song);
             string album = Win32.GetText(this.handle_Album);
@@ -217,12 +217,12 @@ namespace NapsterScrobbler
             // as hours:minutes:seconds; "3:45" becomes "00:3:45", which is 225 seconds. A failed
             // parse leaves the TimeSpan at zero.
             TimeSpan.TryParse("00:"+playingTime, out time);
-            TimeSpan elapsed;
-            TimeSpan.TryParse("00:"+timeElapsed, out elapsed);
+            TimeSpan length;
+            TimeSpan.TryParse("00:"+songLength, out length);
             // The first constructor argument is taken from the second Static control, and the one
             // stored in Time comes from the first. The tick handler compares Time between reads to
             // tell playing from paused, and it formats PlayTime as the total length.
-            Song readSong = new Song((int)elapsed.TotalSeconds, artist, title, album);
+            Song readSong = new Song((int)length.TotalSeconds, artist, title, album);
             readSong.Time = (int)time.TotalSeconds; //returns time in seconds.
             return readSong;
         }
@@ -354,7 +354,7 @@ namespace NapsterScrobbler
          * Der Haupttimer. Hier wird bestimmt, ob ein Song auf napster läuft und ob ein Song abgeschickt gehört.
          */
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void timer_Scrobble_Tick(object sender, EventArgs e)
         {
             #region Napster Running (Play/Pause/Stop)
             if (!checkNapsterControls())
@@ -807,7 +807,7 @@ namespace NapsterScrobbler
          * Versteckt das Fenster beim Minimieren
          */
 
-        private void Form1_Resize(object sender, EventArgs e)
+        private void NapsterScrobblerForm_Resize(object sender, EventArgs e)
         {
             // Minimizing hides the window, so the tray icon is the only way back.
             if (this.WindowState == FormWindowState.Minimized)
@@ -853,7 +853,7 @@ namespace NapsterScrobbler
             this.WindowState = FormWindowState.Normal;
         }
 
-        private void Form1_FormClosed(object sender, FormClosedEventArgs e)
+        private void NapsterScrobblerForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             if (scrobbler != null)
             {
@@ -911,18 +911,17 @@ namespace NapsterScrobbler
                                    song.Title + "\\0" + song.Artist + "\\0" +
                                     song.Album + "\\0\\0\0";
 
-            // The receiver identifies the message by this dwData value. The value 74 passed to
-            // SendMessage is WM_COPYDATA.
+            // The receiver identifies the message by this dwData value.
             CDS.dwData = 1351;
             CDS.lpData = VarPtr(Message);
             // cbData counts bytes, and .NET strings are UTF-16, so each character takes two bytes.
-            CDS.cbData = (int)(Message.Length * 2);
+            CDS.cbData = Message.Length * 2;
             // Every top-level window of that class gets the message. The loop ends when
             // FindWindowEx returns 0, after one last send to handle 0.
             do
             {
                 HWND = Win32.FindWindowEx(0, HWND, "MsnMsgrUIManager", null);
-                Win32.SendMessage(HWND, 74, 0, VarPtr(CDS));
+                Win32.SendMessage(HWND, Win32.WM_COPYDATA, 0, VarPtr(CDS));
             } while (HWND != 0);
             pinned.ForEach(p => p.Free());
             pinned.Clear();
@@ -942,11 +941,11 @@ namespace NapsterScrobbler
             Message = "\\0Music\\00\\0{0} - {1}\\0\\0\\0\\0\\0\0";
             CDS.dwData = 1351;
             CDS.lpData = VarPtr(Message);
-            CDS.cbData = (int)(Message.Length * 2);
+            CDS.cbData = Message.Length * 2;
             do
             {
                 HWND = Win32.FindWindowEx(0, HWND, "MsnMsgrUIManager", null);
-                Win32.SendMessage(HWND, 74, 0, VarPtr(CDS));
+                Win32.SendMessage(HWND, Win32.WM_COPYDATA, 0, VarPtr(CDS));
             } while (HWND != 0);
             pinned.ForEach(p => p.Free());
             pinned.Clear();
