@@ -230,8 +230,8 @@ namespace NapsterScrobbler {
                 string serverResponse = readStream.ReadToEnd();
                 response.Close();
                 readStream.Close();
-                string[] bla = serverResponse.Split('\n');
-                string msg = String.Format("Now Playing {0} - {1}/{2} ... {3}", song.Artist, song.Title, song.StartPlaying, bla[0]);
+                string[] serverReturn = serverResponse.Split('\n');
+                string msg = String.Format("Now Playing {0} - {1}/{2} ... {3}", song.Artist, song.Title, song.StartPlaying, serverReturn[0]);
                 Logger.writeToLog(msg);
             }
             catch (Exception ex) {
@@ -299,11 +299,11 @@ namespace NapsterScrobbler {
                 string serverResponse = readStream.ReadToEnd();
                 response.Close();
                 readStream.Close();
-                string [] bla= serverResponse.Split('\n');
-                string msg = String.Format("Submit {0} - {1}/{2} ... {3}", song.Artist, song.Title, song.StartPlaying,bla[0]);
+                string[] serverReturn = serverResponse.Split('\n');
+                string msg = String.Format("Submit {0} - {1}/{2} ... {3}", song.Artist, song.Title, song.StartPlaying,serverReturn[0]);
                 Logger.writeToLog(msg);
                 // Any status other than OK keeps the play in the offline cache for a later retry.
-                if (!bla[0].Equals("OK")) {
+                if (!serverReturn[0].Equals("OK")) {
                     addToCache(song);
                 }
             }
@@ -383,7 +383,7 @@ namespace NapsterScrobbler {
                 foreach (CachedSong s in cached_songs) {
                     // A duplicate is a song that is equal and has the same start time, so the same
                     // track played at two different times is kept twice.
-                    if (s.Equals((Song)song) && s.StartPlaying == song.StartPlaying) {
+                    if (s.Equals(song) && s.StartPlaying == song.StartPlaying) {
                         alreadyIn = true;
                     }
                 }
@@ -454,12 +454,12 @@ namespace NapsterScrobbler {
 
                 response.Close();
                 readStream.Close();
-                string[] result2 = serverResponse.Split('\n');
-                string msg = String.Format("Submitting Cached Song {0} - {1}/{2} ... {3}", song.Artist, song.Title, song.StartPlaying, result2[0]);
+                string[] serverReturn = serverResponse.Split('\n');
+                string msg = String.Format("Submitting Cached Song {0} - {1}/{2} ... {3}", song.Artist, song.Title, song.StartPlaying, serverReturn[0]);
                 Logger.writeToLog(msg);
                 // Only an OK reply removes the song; any other reply or error increases its
                 // failure count and re-arms the timer.
-                if (result2[0].Equals("OK")) {
+                if (serverReturn[0].Equals("OK")) {
                     removeFromCache(song);
                 }
                 else {
@@ -686,7 +686,7 @@ namespace NapsterScrobbler {
             TagRequestState requestState = new TagRequestState(webRequest, xmlUrl, tags, tagType);
 
             IAsyncResult requestHandle = webRequest.BeginGetResponse(new AsyncCallback(GetTagListCallback), requestState);
-            ThreadPool.RegisterWaitForSingleObject(requestHandle.AsyncWaitHandle, new WaitOrTimerCallback(GetTagListTimeout), requestState, 30000, true);
+            ThreadPool.RegisterWaitForSingleObject(requestHandle.AsyncWaitHandle, new WaitOrTimerCallback(GetTagListTimeout), requestState, resubmitInit_ms, true);
         }
 
         private void GetTagListCallback(IAsyncResult result) {
@@ -759,10 +759,10 @@ namespace NapsterScrobbler {
 
         private void GetTagListTimeout(object state, bool timedOut) {
             if (timedOut) {
-                Tags tag = ((TagRequestState)state).tags;
+                Tags tags = ((TagRequestState)state).tags;
                 // The timeout only stores an empty list; tagsLoadedEvent is raised only from
                 // GetTagListCallback.
-                addTagList(tag, new List<Tag>(), ((TagRequestState)state).tagType);
+                addTagList(tags, new List<Tag>(), ((TagRequestState)state).tagType);
             }
         }
 
