@@ -50,13 +50,13 @@ namespace NapsterScrobbler
         internal int Time
         {
             get { return this.time; }
-            set { this.time = (int)value; }
+            set { this.time = value; }
         }
 
         public int PlayTime
         {
             get { return this.allTime; }
-            set { this.allTime = (int)value; }
+            set { this.allTime = value; }
         }
 
         public bool Scrobbled
@@ -75,7 +75,7 @@ namespace NapsterScrobbler
         public int StartPlaying
         {
             get { return startPlaying; }
-            set { this.startPlaying = (int)value; }
+            set { this.startPlaying = value; }
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace NapsterScrobbler
         /// </summary>
         public int CountsNeeded
         {
-            get { return (int)this.allTime / 2; }
+            get { return this.allTime / 2; }
         }
 
 
@@ -142,8 +142,7 @@ namespace NapsterScrobbler
             {
                 Song comperableObj = (Song)obj;
 
-                bool retVal =  comperableObj.Artist == this.Artist && comperableObj.Title == this.Title && comperableObj.PlayTime == this.PlayTime;
-                return retVal;
+                return comperableObj.Artist == this.Artist && comperableObj.Title == this.Title && comperableObj.PlayTime == this.PlayTime;
             }
             catch
             {
