@@ -77,25 +77,25 @@ namespace NapsterScrobbler
             this.lstBox.Font = new Font(new FontFamily("Courier New"), 8);
 			this.lstBox.Click += new System.EventHandler(this.lstBox_Click);
 			// 
-			// TooltopBallon
+			// TagBalloon
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(140, 270);
 			this.Controls.Add(this.lstBox);
-			this.Name = "TooltopBallon";
-			this.Load += new System.EventHandler(this.TagBallon_Load);
-			this.Deactivate += new System.EventHandler(this.TooltopBallon_Deactivate);
+			this.Name = "TagBalloon";
+			this.Load += new System.EventHandler(this.TagBalloon_Load);
+			this.Deactivate += new System.EventHandler(this.TagBalloon_Deactivate);
             this.FormBorderStyle = FormBorderStyle.None;
-			this.Leave += new System.EventHandler(this.TooltopBallon_Leave);
+			this.Leave += new System.EventHandler(this.TagBalloon_Leave);
 			// The list has the focus, so the form previews its keys for the type-ahead and Enter.
 			this.KeyPreview = true;
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TagBallon_KeyDown);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TagBalloon_KeyDown);
 			this.ResumeLayout(false);
 
 		}
 #endregion
 
-		private void TagBallon_Load(object sender, System.EventArgs e)
+		private void TagBalloon_Load(object sender, System.EventArgs e)
 		{
 
             // Width fits the widest tag, plus a 5-pixel margin.
@@ -121,7 +121,7 @@ namespace NapsterScrobbler
             }
 
             this.Location = new System.Drawing.Point(x - x_corr, y - y_corr);
-            // Takes focus so that key presses reach TagBallon_KeyDown.
+            // Takes focus so that key presses reach TagBalloon_KeyDown.
             this.Select();
 		}
 
@@ -147,7 +147,7 @@ namespace NapsterScrobbler
 			this.parent = parent;
 			this.Show();
 		}
-		private void TooltopBallon_Leave(object sender, System.EventArgs e)
+		private void TagBalloon_Leave(object sender, System.EventArgs e)
 		{
 			this.Close();
 			this.Dispose();
@@ -160,7 +160,7 @@ namespace NapsterScrobbler
 			this.Dispose();
 		}
 
-		private void TooltopBallon_Deactivate(object sender, System.EventArgs e)
+		private void TagBalloon_Deactivate(object sender, System.EventArgs e)
 		{
 			
 		}
@@ -202,7 +202,7 @@ namespace NapsterScrobbler
 			return null;
 		}
 
-		private void TagBallon_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void TagBalloon_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			switch(e.KeyCode)
 			{
