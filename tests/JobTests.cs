@@ -93,7 +93,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job1_StartOpensTheWindowThatMinimizesToTheTrayAndExitEndsIt()
+        public void StartOpensTheWindowThatMinimizesToTheTrayAndExitEndsIt()
         {
             using (Harness h = new Harness())
             {
@@ -139,7 +139,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job2_LoginWritesTheConfWithTheMd5AndRefusesMissingOrWrongData()
+        public void LoginWritesTheConfWithTheMd5AndRefusesMissingOrWrongData()
         {
             using (Harness h = new Harness())
             {
@@ -182,7 +182,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job3_OptionsSaveLogFileAutostartAndSettingsAndResetRestoresThem()
+        public void OptionsSaveLogFileAutostartAndSettingsAndResetRestoresThem()
         {
             using (Harness h = new Harness())
             {
@@ -233,7 +233,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job4_WatchingThePlayerShowsTrackTimeStatusProgressAndTrayText()
+        public void WatchingThePlayerShowsTrackTimeStatusProgressAndTrayText()
         {
             using (Harness h = new Harness())
             {
@@ -270,7 +270,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job5_EachNewTrackIsAnnouncedAsNowPlaying()
+        public void EachNewTrackIsAnnouncedAsNowPlaying()
         {
             using (Harness h = new Harness())
             {
@@ -281,7 +281,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job6_APlayHeardLongEnoughIsScrobbledAndOfferedForTagging()
+        public void APlayHeardLongEnoughIsScrobbledAndOfferedForTagging()
         {
             using (Harness h = new Harness())
             {
@@ -304,7 +304,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job7_PlaysThatCannotBeSentAreCachedOverARestartAndSentAfterLogin()
+        public void PlaysThatCannotBeSentAreCachedOverARestartAndSentAfterLogin()
         {
             using (Harness h = new Harness())
             {
@@ -333,7 +333,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job8_TagsAreLoadedSentAndReloadedForTheCurrentOrAPickedTrack()
+        public void TagsAreLoadedSentAndReloadedForTheCurrentOrAPickedTrack()
         {
             using (Harness h = new Harness())
             {
@@ -376,7 +376,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job9_TheTagEditorCompletesAndCtrlTPicksFromTheList()
+        public void TheTagEditorCompletesAndCtrlTPicksFromTheList()
         {
             using (Harness h = new Harness())
             {
@@ -409,7 +409,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job10_MessengerIsToldOfEachNewTrackAndClearedOnStopOrWhenTurnedOff()
+        public void MessengerIsToldOfEachNewTrackAndClearedOnStopOrWhenTurnedOff()
         {
             using (Harness h = new Harness())
             {
@@ -437,7 +437,7 @@ namespace NapsterScrobbler.Tests
         }
 
         [Fact]
-        public void Job11_LoginNowPlayingAndSubmitAreLoggedToTheChosenFile()
+        public void LoginNowPlayingAndSubmitAreLoggedToTheChosenFile()
         {
             using (Harness h = new Harness())
             {
